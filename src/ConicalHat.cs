@@ -43,5 +43,10 @@ public class ConicalHat : MonoBehaviour
 
             Destroy(gameObject);
         }
+
+        else if (damaging)
+        {
+            other.collider.GetComponent<IDamageable>()?.TakeDamage(1);
+        }
     }
 }

@@ -12,6 +12,8 @@ public class PlayerStats : MonoBehaviour
     private GameObject hitFx;
     [SerializeField]
     private GameObject damagePP;
+    [SerializeField]
+    private HealthBarGUI healthBar;
     public int hp;
 
     [HideInInspector]
@@ -25,6 +27,7 @@ public class PlayerStats : MonoBehaviour
     {
         Instance = this;
         hp = maxHp;
+        healthBar.maxHp = maxHp;
     }
 
     private void Update()
@@ -40,6 +43,8 @@ public class PlayerStats : MonoBehaviour
         {
             hp = maxHp;
         }
+
+        healthBar.hp = hp;
 
         if (isDead)
         {
