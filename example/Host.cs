@@ -19,7 +19,7 @@ public static class Host
     public static readonly Dictionary<string, Toggle> toggles = new Dictionary<string, Toggle>();
     private static readonly Dictionary<string, (GameObject panel, Action onClick)> buttons = new Dictionary<string, (GameObject, Action)>();
 
-    /// <summary>Loads scene 0 and runs its first frame.</summary>
+    // Loads scene 0 and runs its first frame.
     public static void Start()
     {
         SceneManager.builder = Build;
@@ -28,7 +28,7 @@ public static class Host
         Engine.Frame();
     }
 
-    /// <summary>`KEY... [N]`, `mouse X Y` or `click NAME`; answers with the status line.</summary>
+    // `KEY... [N]`, `mouse X Y` or `click NAME`; answers with the status line.
     public static string Command(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -110,8 +110,9 @@ public static class Host
         settings.SetActive(false);
         menu.Set("mainMenu", mainPanel).Set("setting", settings);
         Button(mainPanel, "Play", () => { clicks.PlaySfx(0); menu.Play(); });
-        Button(mainPanel, "Settings", () => { clicks.PlaySfx(0); menu.ToggleSetting(); });
-        Button(settings, "Back", () => { clicks.PlaySfx(0); menu.ToggleSetting(); });
+        Action swap = () => { clicks.PlaySfx(0); menu.ToggleSetting(); };
+        Button(mainPanel, "Settings", swap);
+        Button(settings, "Back", swap);
         var wiring = new (string, string, Action<bool>)[] { ("Music", "musicToggle", menu.ToggleMusic), ("SFX", "sfxToggle", menu.ToggleSFX),
             ("Fullscreen", "fullscreenToggle", menu.ToggleFullscreen), ("PostProcessing", "postProcessingToggle", menu.TogglePostProcessing) };
         foreach ((string name, string field, Action<bool> handler) in wiring)
@@ -156,18 +157,11 @@ public static class Host
         sprite.AddComponent<SpriteRenderer>().sprite = new Sprite("player");
         Animator animator = sprite.AddComponent<Animator>();
         ParticlePlayer fx = body.AddComponent<ParticlePlayer>().Set("fxes", new[] { null, Particles("Jump Dust", body.transform), Particles("Air Dust", body.transform) });
-        PlayerMovement movement = body.AddComponent<PlayerMovement>();
-        movement.speed = 5;
-        movement.jumpHeight = 7;
-        movement.extraJumpsValue = 1;
+        PlayerMovement movement = body.AddComponent<PlayerMovement>().Set("speed", 5f).Set("jumpHeight", 7f).Set("extraJumpsValue", 1);
         movement.Set("groundCheck", Make("Ground Check", body.transform, 0, -0.5f).transform).Set("groundLayer", (LayerMask)(1 << 3))
             .Set("sprite", sprite.transform).Set("animator", animator).Set("fxPlayer", fx)
             .Set("jumpSfx", Sound("jump")).Set("hurtSfx", Sound("hurt")).Set("landSfx", Sound("land")).Set("deathSfx", new[] { Sound("death") });
-        PlayerController controller = body.AddComponent<PlayerController>();
-        controller.rb = rb;
-        controller.movement = movement;
-        controller.orientation = body.transform;
-        controller.animator = animator;
+        body.AddComponent<PlayerController>().Set("rb", rb).Set("movement", movement).Set("orientation", body.transform).Set("animator", animator);
         player = body.AddComponent<PlayerStats>();
         player.maxHp = 5;
         GameObject aim = Make("Aim", body.transform, 0, 0.375f);

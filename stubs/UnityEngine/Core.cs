@@ -21,7 +21,8 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0) => Engine.destroys.Add(((GameObject)obj, Engine.clock + t));
         public static void DontDestroyOnLoad(Object target) => ((GameObject)target).keep = true;
-        public static T FindObjectOfType<T>() where T : Object => Engine.Live().SelectMany(g => g.components).OfType<T>().FirstOrDefault();
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => Engine.Live().SelectMany(g => g.components).OfType<T>().ToArray();
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
@@ -160,18 +161,17 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>The host's side of the engine: it runs the frames and sets what the Inspector would.</summary>
+    // The host's side of the engine: it runs the frames and sets what the Inspector would.
     public static class Engine
     {
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<(MonoBehaviour who, string method, float at)> invokes = new List<(MonoBehaviour, string, float)>();
         internal static List<(GameObject obj, float at)> destroys = new List<(GameObject, float)>();
         internal static float clock;
-        private static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
         internal static IEnumerable<GameObject> Live() => objects.Where(g => g.activeInHierarchy).ToList();
 
-        /// <summary>Runs one frame of dt seconds.</summary>
+        // Runs one frame of dt seconds.
         public static void Frame(float dt = 1 / 60f)
         {
             Time.deltaTime = dt * Time.timeScale;
@@ -217,7 +217,7 @@ namespace UnityEngine
             Input.last = new HashSet<KeyCode>(Input.held);
         }
 
-        /// <summary>Clears the scene, the timers, the input and the time scale.</summary>
+        // Clears the scene, the timers, the input and the time scale.
         public static void Reset()
         {
             objects.ToList().ForEach(Remove);
@@ -228,9 +228,10 @@ namespace UnityEngine
             SceneManager.pending = null;
             Input.held.Clear();
             Input.last.Clear();
+            Input.mousePosition = new Vector3();
         }
 
-        /// <summary>Sets a serialized field by name, as the Inspector does.</summary>
+        // Sets a serialized field by name, as the Inspector does.
         public static T Set<T>(this T target, string field, object value)
         {
             for (Type t = target.GetType(); t != null; t = t.BaseType)
@@ -245,14 +246,6 @@ namespace UnityEngine
             throw new MissingFieldException(target.GetType().Name, field);
         }
 
-        internal static void Send(Collider2D to, string message, object arg)
-        {
-            foreach (Component c in to.gameObject.components.ToList())
-            {
-                Call(c, message, arg);
-            }
-        }
-
         private static void Each(string message)
         {
             foreach (Component c in Live().SelectMany(g => g.components).ToList())
@@ -264,12 +257,9 @@ namespace UnityEngine
             }
         }
 
-        private static void Call(Component c, string name, params object[] args)
+        internal static void Call(Component c, string name, params object[] args)
         {
-            if (!methods.TryGetValue((c.GetType(), name), out MethodInfo m))
-            {
-                methods[(c.GetType(), name)] = m = c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            }
+            MethodInfo m = c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             try
             {
                 m?.Invoke(c, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Length == 0 ? null : args, null);

@@ -8,7 +8,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        /// <summary>The keys the host holds down now.</summary>
+        // The keys the host holds down now.
         public static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         internal static HashSet<KeyCode> last = new HashSet<KeyCode>();
         public static Vector3 mousePosition;
@@ -36,7 +36,7 @@ namespace UnityEngine
     {
         public static Camera main => Engine.Live().Where(g => g.CompareTag("MainCamera")).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
 
-        /// <summary>One pixel is one world unit from the camera's position.</summary>
+        // One pixel is one world unit from the camera's position.
         public Vector3 ScreenToWorldPoint(Vector3 position) => transform.position + new Vector3(position.x, position.y);
     }
 

@@ -17,7 +17,6 @@ namespace UnityEngine
         public static Vector2 up => new Vector2(0, 1);
         public float magnitude => MathF.Sqrt(x * x + y * y);
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
-        public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
@@ -61,7 +60,7 @@ namespace UnityEngine
 
         public static Quaternion identity => new Quaternion(N.Quaternion.Identity);
 
-        /// <summary>Rotates z degrees around z, then x around x, then y around y, as Unity does.</summary>
+        // Rotates z degrees around z, then x around x, then y around y, as Unity does.
         public static Quaternion Euler(float x, float y, float z) =>
             new Quaternion(N.Quaternion.CreateFromYawPitchRoll(y * Mathf.Deg2Rad, x * Mathf.Deg2Rad, z * Mathf.Deg2Rad));
 

@@ -20,7 +20,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>The speaker: each sound is a line on the console, and the last one is kept.</summary>
+    // The speaker: each sound is a line on the console, and the last one is kept.
     public class AudioSource : Behaviour
     {
         public static string lastPlayed;
@@ -61,7 +61,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         private readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        /// <summary>The state last played.</summary>
+        // The state last played.
         public string state;
 
         public void SetBool(string name, bool value) => bools[name] = value;
@@ -79,26 +79,14 @@ namespace UnityEngine
         public Sprite sprite;
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SerializeField : Attribute
-    {
-    }
+    public class SerializeField : Attribute { }
+    public class HideInInspector : Attribute { }
+    public class SpaceAttribute : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public class HideInInspector : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
     public class HeaderAttribute : Attribute
     {
         public HeaderAttribute(string header)
         {
         }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class SpaceAttribute : Attribute
-    {
     }
 }

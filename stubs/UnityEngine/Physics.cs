@@ -23,13 +23,13 @@ namespace UnityEngine
             velocity += force * ((mode == ForceMode2D.Impulse ? 1 : Time.deltaTime) / mass);
     }
 
-    /// <summary>A box of the given size around its object's position.</summary>
+    // A box of the given size around its object's position.
     public class Collider2D : Component
     {
         public Vector2 size = new Vector2(1, 1);
         public bool isTrigger;
 
-        /// <summary>How deep the two boxes overlap on each axis; zero is touching.</summary>
+        // How deep the two boxes overlap on each axis; zero is touching.
         internal Vector2 Overlap(Collider2D other)
         {
             Vector2 d = other.transform.position - transform.position;
@@ -67,7 +67,7 @@ namespace UnityEngine
 
         private static bool Touches(Collider2D c, Vector2 point, float radius)
         {
-            Vector2 d = point - (Vector2)c.transform.position;
+            Vector3 d = (Vector3)point - c.transform.position;
             float dx = Math.Max(Math.Abs(d.x) - c.size.x / 2, 0), dy = Math.Max(Math.Abs(d.y) - c.size.y / 2, 0);
             return dx * dx + dy * dy <= radius * radius;
         }
@@ -118,8 +118,10 @@ namespace UnityEngine
                     if (now.Add((a, b)) && !touching.Contains((a, b)))
                     {
                         bool trigger = a.isTrigger || b.isTrigger;
-                        Engine.Send(a, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? b : new Collision2D { collider = b });
-                        Engine.Send(b, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? a : new Collision2D { collider = a });
+                        foreach ((Collider2D to, Collider2D other) in new[] { (a, b), (b, a) })
+                        {
+                            to.gameObject.components.ToList().ForEach(c => Engine.Call(c, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? other : new Collision2D { collider = other }));
+                        }
                     }
                 }
             }

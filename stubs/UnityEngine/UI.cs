@@ -28,7 +28,7 @@ namespace UnityEngine.UI
         private bool on;
         public Events.UnityEvent<bool> onValueChanged = new Events.UnityEvent<bool>();
 
-        /// <summary>A change calls the listeners, as the Inspector's wiring does.</summary>
+        // A change calls the listeners, as the Inspector's wiring does.
         public bool isOn
         {
             get => on;
@@ -63,12 +63,12 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        /// <summary>The host's builder, called with a scene's index when that scene loads.</summary>
+        // The host's builder, called with a scene's index when that scene loads.
         public static Action<int> builder;
         public static int current { get; internal set; }
         internal static int? pending;
 
-        /// <summary>Loads at the end of the frame: all but the kept objects go, then the builder runs.</summary>
+        // Loads at the end of the frame: all but the kept objects go, then the builder runs.
         public static void LoadScene(int sceneBuildIndex) => pending = sceneBuildIndex;
     }
 }
