@@ -176,7 +176,7 @@ namespace UnityEngine
         {
             Time.deltaTime = dt * Time.timeScale;
             clock += Time.deltaTime;
-            List<Component> all = Live().SelectMany(g => g.components).ToList();
+            Component[] all = Object.FindObjectsOfType<Component>();
             foreach (Component c in all.Where(c => !c.awoken).ToList())
             {
                 c.awoken = true;
@@ -248,7 +248,7 @@ namespace UnityEngine
 
         private static void Each(string message)
         {
-            foreach (Component c in Live().SelectMany(g => g.components).ToList())
+            foreach (Component c in Object.FindObjectsOfType<Component>())
             {
                 if (c.started && c.Running)
                 {

@@ -20,22 +20,15 @@ namespace UnityEngine
         }
     }
 
-    // The speaker: each sound is a line on the console, and the last one is kept.
+    // The speaker: each sound is a line on the console.
     public class AudioSource : Behaviour
     {
-        public static string lastPlayed;
         public AudioClip clip;
         public float volume = 1;
         public float pitch = 1;
 
-        public void Play() => Hear($"music {clip?.name}");
-        public void PlayOneShot(AudioClip clip) => Hear($"sound {clip?.name} volume {volume:0.##} pitch {pitch:0.##}");
-
-        private static void Hear(string line)
-        {
-            lastPlayed = line;
-            Console.WriteLine(line);
-        }
+        public void Play() => Console.WriteLine($"music {clip?.name}");
+        public void PlayOneShot(AudioClip clip) => Console.WriteLine($"sound {clip?.name} volume {volume:0.##} pitch {pitch:0.##}");
     }
 
     public class ParticleSystem : Component

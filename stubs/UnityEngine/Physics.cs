@@ -63,7 +63,7 @@ namespace UnityEngine
         }
 
         public static Collider2D OverlapCircle(Vector2 point, float radius, LayerMask layerMask) =>
-            Colliders().FirstOrDefault(c => (layerMask.value >> c.gameObject.layer & 1) == 1 && Touches(c, point, radius));
+            Object.FindObjectsOfType<Collider2D>().FirstOrDefault(c => (layerMask.value >> c.gameObject.layer & 1) == 1 && Touches(c, point, radius));
 
         private static bool Touches(Collider2D c, Vector2 point, float radius)
         {
@@ -72,17 +72,19 @@ namespace UnityEngine
             return dx * dx + dy * dy <= radius * radius;
         }
 
-        private static List<Collider2D> Colliders() => Engine.Live().SelectMany(g => g.components).OfType<Collider2D>().ToList();
-
         internal static void Step(float dt)
         {
-            List<Collider2D> all = Colliders();
-            foreach (Rigidbody2D rb in Engine.Live().SelectMany(g => g.components).OfType<Rigidbody2D>())
+            Collider2D[] all = Object.FindObjectsOfType<Collider2D>();
+            foreach (Rigidbody2D rb in Object.FindObjectsOfType<Rigidbody2D>())
             {
                 rb.velocity.y += Gravity * rb.gravityScale * dt;
                 rb.transform.position += (Vector3)(rb.velocity * dt);
                 Collider2D own = rb.GetComponent<Collider2D>();
-                foreach (Collider2D other in all.Where(o => own != null && !own.isTrigger && o != own && !o.isTrigger && !ignored.Contains((own, o))))
+                if (own == null || own.isTrigger)
+                {
+                    continue;
+                }
+                foreach (Collider2D other in all.Where(o => o != own && !o.isTrigger && !ignored.Contains((own, o))))
                 {
                     // A body is pushed out of a solid box on the shallower axis and stops on it.
                     Vector2 depth = own.Overlap(other);
@@ -105,9 +107,9 @@ namespace UnityEngine
             }
 
             var now = new HashSet<(Collider2D, Collider2D)>();
-            for (int i = 0; i < all.Count; i++)
+            for (int i = 0; i < all.Length; i++)
             {
-                for (int j = i + 1; j < all.Count; j++)
+                for (int j = i + 1; j < all.Length; j++)
                 {
                     Collider2D a = all[i], b = all[j];
                     Vector2 depth = a.Overlap(b);
