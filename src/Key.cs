@@ -10,9 +10,16 @@ public class Key : MonoBehaviour
     [SerializeField]
     private Sound[] sfx;
 
+    private bool collected;
+
     private void OnTriggerEnter2D(Collider2D other)
     {
-        // The key is destroyed right after, so each key counts once.
+        // Destroy waits for the frame's end, so the flag keeps a key from counting twice.
+        if (collected || !other.CompareTag("Player"))
+        {
+            return;
+        }
+        collected = true;
         LevelController.instance.keys++;
 
         Instantiate(fx, transform.position, Quaternion.identity);

@@ -209,7 +209,9 @@ public class GameTests
     [Fact]
     public void KeysCountOnceAndTheDoorLeadsOnOnlyWhenAllAreInAndTimeRuns()
     {
-        Run("click Play", "D 72");
+        Run("click Play", "mouse 10 -2", "J 10", "60");
+        Assert.Equal("0/2", Host.keysText.text);
+        Run("D 72");
         Assert.Equal("1/2", Host.keysText.text);
         Assert.False(Host.door.activeSelf);
         Assert.Single(Object.FindObjectsOfType<Key>());
