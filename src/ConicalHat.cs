@@ -35,7 +35,7 @@ public class ConicalHat : MonoBehaviour
     {
         if (other.collider.CompareTag("Player"))
         {
-            // Catching the hat is the only shown place where canLaunch is set true again.
+            // Catching the hat is the only place where canLaunch is set true again.
             HatLauncher.instance.canLaunch = true;
             HatLauncher.instance.sprite.gameObject.SetActive(true);
 
